@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,7 +42,8 @@ public static class Program
                 case "esc": Input.Hold("escape"); Engine.Frame(); Input.Let("escape"); break;
                 case "tap":
                     var button = typeof(GameManager).GetMethod(words[1], Type.EmptyTypes);
-                    if (button == null || button.IsStatic) Console.WriteLine($"no button {words[1]}"); else button.Invoke(manager, null);
+                    if (button == null || button.IsStatic) Console.WriteLine($"no button {words[1]}");
+                    else try { button.Invoke(manager, null); } catch (TargetInvocationException e) { Console.WriteLine($"error: {e.InnerException.GetType().Name} in GameManager.{words[1]}"); }
                     break;
                 case "toggle": manager.Tog.isOn = words[1] == "on"; manager.SetTutorial(); break;
                 case "look": Look(); break;

@@ -27,14 +27,17 @@ namespace UnityEngine
         public static void Reset()
         {
             objects.Clear(); routines.Clear(); Physics2D.contacts.Clear();
-            time = fixedTime = 0; Time.timeScale = 1; quit = loadRequested = false; Input.ReleaseAll(); Input.EndFrame();
+            time = fixedTime = 0; Time.timeScale = 1; Random.source = new System.Random(1); quit = loadRequested = false; Input.ReleaseAll(); Input.EndFrame();
         }
 
         public static void Frame()
         {
-            var scripts = Scripts();
-            foreach (var script in scripts) Awake(script);
-            foreach (var script in scripts.Where(s => !s.started)) { script.started = true; Call(script, "Start"); }
+            // What a Start creates starts in the same frame.
+            for (List<MonoBehaviour> fresh; (fresh = Scripts().Where(s => !s.started).ToList()).Count > 0;)
+            {
+                foreach (var script in fresh) Awake(script);
+                foreach (var script in fresh) { script.started = true; Call(script, "Start"); }
+            }
             time += Time.deltaTime;
             while (fixedTime + FixedStep <= time)
             {

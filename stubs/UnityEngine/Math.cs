@@ -53,7 +53,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random(1);
+        internal static System.Random source;
 
         public static int Range(int min, int max) => source.Next(min, max);
         public static float Range(float min, float max) => min + (float)source.NextDouble() * (max - min);
