@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: camera, sprites, animation, sound and text. What a player would hear is one console line.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -24,10 +23,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public float speed = 1;
 
-        public void SetBool(string name, bool value) => bools[name] = value;
+        // Animation is not drawn here, so its parameters go nowhere.
+        public void SetBool(string name, bool value) { }
 
         public void SetTrigger(string name) { }
     }

@@ -20,7 +20,7 @@ namespace UnityEngine
         /// <summary>Scaled seconds since the run began.</summary>
         public static float time { get; private set; }
         public static bool quit { get; internal set; }
-        public static string sceneName { get; private set; }
+        internal static string sceneName { get; private set; }
 
         public static void Register(string name, Action build) { sceneName = name; buildScene = build; }
 

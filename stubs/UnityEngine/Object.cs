@@ -83,7 +83,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        public float angle;
+        float angle;
 
         public Vector3 position
         {

@@ -9,7 +9,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1, drag, angularVelocity;
+        public float gravityScale = 1, drag;
+        internal float angularVelocity;
         public RigidbodyConstraints2D constraints;
         internal Vector2 force;
 
