@@ -106,8 +106,9 @@ public class GameTests
         var shut = Play(Diamonds, Then(Walk("down", 120)));
         Assert.Contains("Layer 0 | diamonds 2/2 | dynamite 0 | digger (2.00, -4.00)", shut.Last());
 
-        var lines = Play(Diamonds, Then(Walk("left", 30, 200), Walk("right", 30, 300), Walk("left", 20), Walk("down", 50)));
+        var lines = Play(Diamonds, Then(Walk("left", 30, 200), Walk("right", 30, 300), Walk("left", 20), Walk("down", 50), "look"));
         Assert.Contains("Layer 1 | diamonds 1/1", lines.Last());
+        Assert.Contains("camera y -6.0", lines);
         Assert.Equal(1, PlayerPrefs.GetInt("LastLevel"));
     }
 
