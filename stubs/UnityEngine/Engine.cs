@@ -46,11 +46,10 @@ namespace UnityEngine
                 Physics2D.Step(FixedStep);
             }
             foreach (var script in Scripts()) if (script.started && script.enabled && script.gameObject.activeInHierarchy) Call(script, "Update");
-            foreach (var routine in routines.ToList())
+            foreach (var routine in routines.Where(r => r.resumeAt <= time || !r.owner.gameObject.activeInHierarchy).ToList())
             {
                 routines.Remove(routine);
-                if (!routine.owner.gameObject.activeInHierarchy) continue;
-                if (routine.resumeAt > time) routines.Add(routine); else Advance(routine.owner, routine.body);
+                if (routine.owner.gameObject.activeInHierarchy) Advance(routine.owner, routine.body);
             }
             foreach (var obj in objects.Where(o => o.destroyAt <= time).ToList()) Kill(obj);
             if (loadRequested)
