@@ -194,7 +194,6 @@ public static class Program
         var body = player.AddComponent<Rigidbody2D>();
         body.gravityScale = 0;
         body.drag = 2;
-        body.constraints = RigidbodyConstraints2D.FreezeRotation;
         player.AddComponent<BoxCollider2D>().size = new Vector2(0.9f, 0.9f);
         var reach = player.AddComponent<BoxCollider2D>();
         reach.size = new Vector2(0.96f, 0.96f);

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyConstraints2D { None, FreezeRotation }
+    public enum RigidbodyConstraints2D { None }
 
     public class Rigidbody2D : Component
     {
