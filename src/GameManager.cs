@@ -113,7 +113,7 @@ public class GameManager : MonoBehaviour
   /// </summary>
   void PressBack() { if (Input.GetKeyDown(KeyCode.Escape)) { if (pnlGameEnd.activeSelf) { TryExit(); } else if (pnlPause.activeSelf) { if (pnlExit.activeSelf) { TryExit(); } else { ResumeGame(); } } else { PauseGame(); } } }
   public void SetMusic()
-  { Click.Play(); if (MusicScript.IsMusic) { MusicScript.IsMusic = false; PlayerPrefs.SetInt("IsMusic", 1); MusicOfer[0].SetActive(true); MusicOfer[1].SetActive(true); if (pnlPause.activeSelf) { MusicScript.PauseMusic.Stop(); } if (pnlExit.activeSelf) { MusicScript.GameEndMusic.Stop(); } }
+  { Click.Play(); if (MusicScript.IsMusic) { MusicScript.IsMusic = false; PlayerPrefs.SetInt("IsMusic", 1); MusicOfer[0].SetActive(true); MusicOfer[1].SetActive(true); if (pnlPause.activeSelf) { MusicScript.PauseMusic.Stop(); } if (pnlGameEnd.activeSelf) { MusicScript.GameEndMusic.Stop(); } }
     else { MusicScript.IsMusic = true; PlayerPrefs.SetInt("IsMusic", 0); MusicOfer[0].SetActive(false); MusicOfer[1].SetActive(false); }
   }
   public void GameEnd() { StartCoroutine(_GameEnd()); IsGameOn = false; }

@@ -11,6 +11,7 @@ public class ReklamScript : MonoBehaviour
 	
 
 	InterstitialAd interstitial;
+	BannerView bannerView;
 	/// <summary>
 	/// This is true only after the load callback confirms the ad, and it is reset on every load
 	/// request.
@@ -37,6 +38,21 @@ public class ReklamScript : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A reload of the scene runs Start again, so the ads made here are destroyed with the script.
+	/// </summary>
+	void OnDestroy()
+	{
+		if (bannerView != null)
+		{
+			bannerView.Destroy();
+		}
+		if (interstitial != null)
+		{
+			interstitial.Destroy();
+		}
+	}
+
+	/// <summary>
 	/// If no ad is ready, this only starts a load, so nothing is shown on this call.
 	/// </summary>
 	public void ReklamGosterInterstitial()
@@ -56,8 +72,7 @@ public class ReklamScript : MonoBehaviour
 		if (IsReklamBanner)
 		{
 
-			// The banner is not kept in a field, so it cannot be hidden or destroyed from here.
-			BannerView bannerView = new BannerView(BannerID, AdSize.SmartBanner, AdPosition.Bottom);
+			bannerView = new BannerView(BannerID, AdSize.SmartBanner, AdPosition.Bottom);
 			AdRequest reklamIstegi = new AdRequest.Builder().Build();
 			bannerView.LoadAd(reklamIstegi);
 		}

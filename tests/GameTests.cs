@@ -184,7 +184,7 @@ public class GameTests
     [Fact]
     public void J13_J19_DeathEndsTheGameWithMusicPanelAndInterstitial()
     {
-        var lines = Play(Mine, Then(Walk("left", 30, 60), "wait 120", "wait 200"));
+        var lines = Play(Mine, Then(Walk("left", 30, 60), "wait 120", "wait 200", "tap RestartGame", "wait 2"));
         Assert.Contains("ad: banner ca-app-pub-3940256099942544/6300978111 loaded, smart banner at bottom", lines);
         Assert.Contains("ad: interstitial ca-app-pub-3940256099942544/1033173712 loaded", lines.Take(3));
         Assert.Contains("sound: play game end music", lines);
@@ -194,6 +194,8 @@ public class GameTests
         var shown = Array.IndexOf(lines, "ad: interstitial ca-app-pub-3940256099942544/1033173712 shown, then closed");
         Assert.True(shown > Array.IndexOf(lines, statuses[5]));
         Assert.Equal("ad: interstitial ca-app-pub-3940256099942544/1033173712 loaded", lines[shown + 1]);
+        // A reload destroys the banner before the new scene makes its own.
+        Assert.Equal("ad: banner ca-app-pub-3940256099942544/6300978111 destroyed", lines[Array.IndexOf(lines, "scene: load Game") + 1]);
     }
 
     [Fact]

@@ -57,6 +57,8 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize size, AdPosition position) { this.adUnitId = adUnitId; place = $"{size} at {position}".ToLowerInvariant(); }
 
         public void LoadAd(AdRequest request) => Console.WriteLine($"ad: banner {adUnitId} loaded, {place}");
+
+        public void Destroy() => Console.WriteLine($"ad: banner {adUnitId} destroyed");
     }
 
     public class InterstitialAd
@@ -82,6 +84,12 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Console.WriteLine($"ad: interstitial {adUnitId} shown, then closed");
             OnAdClosed?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Console.WriteLine($"ad: interstitial {adUnitId} destroyed");
         }
     }
 }

@@ -95,6 +95,7 @@ namespace UnityEngine
 
         static void Kill(GameObject obj)
         {
+            foreach (var script in obj.components.OfType<MonoBehaviour>().Where(s => s.awoken).ToList()) Call(script, "OnDestroy");
             obj.destroyed = true;
             objects.Remove(obj);
             foreach (var child in obj.transform.children.ToList()) Kill(child.gameObject);
