@@ -86,10 +86,6 @@ namespace GoogleMobileAds.Api
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Destroy()
-        {
-            loaded = false;
-            Console.WriteLine($"ad: interstitial {adUnitId} destroyed");
-        }
+        public void Destroy() => Console.WriteLine($"ad: interstitial {adUnitId} destroyed");
     }
 }
