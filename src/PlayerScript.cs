@@ -86,7 +86,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			if (GameManager.IsPaused == false)
 			{
-				KeyControl1();
+				KeyControl();
 				TouchControl();
 			}
 		}
@@ -229,7 +229,7 @@ public class PlayerScript : MonoBehaviour
 			IsDown = false;
 		}
 	}
-	void KeyControl1()
+	void KeyControl()
 	{
 
 		// IsTouch is set in TouchControl, which runs after this, so a key takes effect from the
