@@ -18,7 +18,7 @@ public class DynamiteScript : MonoBehaviour
       // itself.
       if (col.gameObject.tag == "LandMine" && col.gameObject != gameObject && col.GetComponent<DynamiteScript>().IsExpo == false) col.GetComponent<DynamiteScript>().Exp();
     }
-    GameObject ad = Instantiate(GameManager.ExpoST, transform.position, Quaternion.identity); AudioManager.ExpoSound.Play(); Destroy(ad, 3f); Destroy(gameObject);
+    GameObject ExpoAnim = Instantiate(GameManager.ExpoST, transform.position, Quaternion.identity); AudioManager.ExpoSound.Play(); Destroy(ExpoAnim, 3f); Destroy(gameObject);
   }
   /// <summary>
   /// The trigger turns solid once it touches terrain or a pickup, so it comes to rest on top of
