@@ -270,7 +270,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			Rgd.velocity = new Vector2(0, Rgd.velocity.y);
 		}
-		Rgd.AddForce(Vector2.left * (Speed + (SpeedKat)));
+		Rgd.AddForce(Vector2.left * (Speed + SpeedKat));
 
 		if (Body.transform.localScale.x == 0.5f)
 		{
@@ -291,7 +291,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			Rgd.velocity = new Vector2(0, Rgd.velocity.y);
 		}
-		Rgd.AddForce(Vector2.right * (Speed + (SpeedKat)));
+		Rgd.AddForce(Vector2.right * (Speed + SpeedKat));
 		if (Body.transform.localScale.x == -0.5f)
 		{
 			Body.transform.localScale = new Vector2(0.5f, 0.5f);
@@ -311,7 +311,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			Rgd.velocity = new Vector2(Rgd.velocity.x, 0);
 		}
-		Rgd.AddForce(Vector2.up * (Speed + (SpeedKat)));
+		Rgd.AddForce(Vector2.up * (Speed + SpeedKat));
 	}
 
 	public void NotUp()
@@ -327,7 +327,7 @@ public class PlayerScript : MonoBehaviour
 		{
 			Rgd.velocity = new Vector2(Rgd.velocity.x, 0);
 		}
-		Rgd.AddForce(Vector2.down * (Speed + (SpeedKat)));
+		Rgd.AddForce(Vector2.down * (Speed + SpeedKat));
 	}
 
 	public void NotDown()
@@ -413,12 +413,10 @@ public class PlayerScript : MonoBehaviour
 
 		if (col.tag == "Box" && GameManager.IsGameOn)
 		{
-			int ToTalkDinamite = col.GetComponent<BoxScript>().Say;
-
 			// IsTaken makes sure each box adds dynamite only once.
 			if (col.GetComponent<BoxScript>().IsTaken == false)
 			{
-				GameManager.TakeDynamite(ToTalkDinamite);
+				GameManager.TakeDynamite(col.GetComponent<BoxScript>().Say);
 				col.GetComponent<BoxScript>().Take();
 			}
 		}
