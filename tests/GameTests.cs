@@ -45,7 +45,7 @@ public class GameTests
     static string[] Then(params object[] parts) => parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
 
     [Fact]
-    public void J1_StartBuildsTheWindowAroundTheSavedLayer()
+    public void StartBuildsTheWindowAroundTheSavedLayer()
     {
         Assert.Contains("] Layer 0 | diamonds 1/1 | dynamite 0 | digger (2.00, -3.00)", Play(Plain)[3]);
 
@@ -64,7 +64,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J2_TutorialWaitsUntilStartHereAndTheChoiceIsKept()
+    public void TutorialWaitsUntilStartHereAndTheChoiceIsKept()
     {
         PlayerPrefs.DeleteAll();
         var lines = Statuses(Play(Plain, Then(Walk("down", 30), "toggle on", "tap StartHere", "tap RestartGame", "wait 2")));
@@ -74,7 +74,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_KeysAndDragsMoveAlongTheDominantAxisAndSettleOnACell()
+    public void KeysAndDragsMoveAlongTheDominantAxisAndSettleOnACell()
     {
         var lines = Statuses(Play("#P...#\n##O##\n##E##", Then(Walk("right", 40), "drag 150 150", "wait 40", "release", "wait 100", "drag -300 0", "wait 30", "release", "wait 300")));
         Assert.Contains("digger (4.00, -3.00)", lines[4]);
@@ -83,7 +83,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_PushingIntoSoilDigsIt()
+    public void PushingIntoSoilDigsIt()
     {
         var lines = Play("#.PSS#\n##O##\n##E##", Then(Walk("right", 60), "look"));
         Assert.Equal(2, lines.Count(l => l == "sound: play dig"));
@@ -91,7 +91,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J5_DiamondsCountDownAndTheLastOpensTheDoor()
+    public void DiamondsCountDownAndTheLastOpensTheDoor()
     {
         var lines = Statuses(Play(Diamonds, Then(Walk("left", 30, 200), Walk("right", 50, 30), "wait 60")));
         Assert.Contains("diamonds 1/2 | dynamite 0 | digger (1.00, -3.00) | game on | open: none", lines[4]);
@@ -101,7 +101,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_TheOpenDoorLeadsToTheNextLayerAndTheShutOneBlocks()
+    public void TheOpenDoorLeadsToTheNextLayerAndTheShutOneBlocks()
     {
         var shut = Play(Diamonds, Then(Walk("down", 120)));
         Assert.Contains("Layer 0 | diamonds 2/2 | dynamite 0 | digger (2.00, -4.00)", shut.Last());
@@ -121,7 +121,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_ABoxAddsItsCountOnce()
+    public void ABoxAddsItsCountOnce()
     {
         var lines = Play("#9P.#\n##O##\n##E##", Then(Walk("left", 30, 200), Walk("right", 10, 0), Walk("left", 30, 100), "look"));
         Assert.Contains("dynamite 9", lines.Last());
@@ -129,7 +129,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_DynamiteCountsDownAndBlastsSoilMinesAndTheDigger()
+    public void DynamiteCountsDownAndBlastsSoilMinesAndTheDigger()
     {
         Assert.Contains("dynamite 0", Play(Plain, "tap PutDynamite", "wait 400").Last());
 
@@ -142,7 +142,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_AMineAtASpotKills()
+    public void AMineAtASpotKills()
     {
         var lines = Play(Mine, Then("look", Walk("left", 30)));
         Assert.Contains("...#MP.#...", lines);
@@ -158,13 +158,13 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_FireKills()
+    public void FireKills()
     {
         Assert.Contains("game off", Play("#FP.#\n##O##\n##E##", Walk("left", 30)).Last());
     }
 
     [Fact]
-    public void J11_AFastBlockKillsAndASlowOneIsHeld()
+    public void AFastBlockKillsAndASlowOneIsHeld()
     {
         Assert.Contains("game off", Play("##X##\n##.##\n##.##\n##P##\n##O##\n##E##", "wait 60").Last());
 
@@ -175,14 +175,14 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_WaterStopsTheDigger()
+    public void WaterStopsTheDigger()
     {
         Assert.Contains("digger (5.00, -3.00)", Play("##PWWWW##\n##O##\n##E##", "drag 400 0", "wait 40", "release", "wait 300").Last());
         Assert.Contains("digger (6.00, -3.00)", Play("##P....##\n##O##\n##E##", "drag 400 0", "wait 40", "release", "wait 300").Last());
     }
 
     [Fact]
-    public void J13_J19_DeathEndsTheGameWithMusicPanelAndInterstitial()
+    public void DeathEndsTheGameWithMusicPanelAndInterstitial()
     {
         var lines = Play(Mine, Then(Walk("left", 30, 60), "wait 120", "wait 200", "tap RestartGame", "wait 2"));
         Assert.Contains("ad: banner ca-app-pub-3940256099942544/6300978111 loaded, smart banner at bottom", lines);
@@ -199,7 +199,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_RestartResumesAtTheSavedLayerWithTheSavedDynamite()
+    public void RestartResumesAtTheSavedLayerWithTheSavedDynamite()
     {
         PlayerPrefs.SetInt("LastLevel", 1);
         PlayerPrefs.SetInt("DynamiteSay", 2);
@@ -210,7 +210,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_EscapePausesAndResumes()
+    public void EscapePausesAndResumes()
     {
         PlayerPrefs.SetInt("DynamiteSay", 1);
         var lines = Play("#.P.#\n#####\n##O##\n##E##", "tap PutDynamite", "wait 60", "esc", "wait 600", "look", "esc", "wait 400");
@@ -234,7 +234,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J16_TryExitTogglesAndRealExitQuits()
+    public void TryExitTogglesAndRealExitQuits()
     {
         var lines = Play(Plain, "tap TryExit", "tap TryExit", "tap TryExit", "tap RealExit", "wait 1");
         Assert.Contains("open: exit", Statuses(lines)[1]);
@@ -243,7 +243,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J17_MusicSwitchIsSavedAndKeptAfterRestart()
+    public void MusicSwitchIsSavedAndKeptAfterRestart()
     {
         var lines = Play(Plain, "tap SetMusic", "tap RestartGame", "wait 2", "tap SetMusic");
         Assert.Contains("music off", lines[5]);
@@ -253,7 +253,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J18_LeaderBoardOpensAndCloses()
+    public void LeaderBoardOpensAndCloses()
     {
         var lines = Statuses(Play(Plain, "tap SetLeaderBoard", "tap SetLeaderBoard"));
         Assert.Contains("open: leaderboard", lines[1]);
@@ -261,7 +261,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J20_InitializeReachesTheClientOfTheFactory()
+    public void InitializeReachesTheClientOfTheFactory()
     {
         Assert.Contains("ad: initialized for some app id", Capture(() => MobileAds.Initialize("some app id")));
     }
